@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TAIGO.ECore.Entities;
 using TAIGO.ECore.Entities.Enums;
-using TAIGO.ECore.Entities.Installers;
 
 namespace Syratec.Entities
 {

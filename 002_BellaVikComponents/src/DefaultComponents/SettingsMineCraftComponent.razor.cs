@@ -3,10 +3,9 @@ using ElectronSharp.API.Entities;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using System.Net;
-using BellaVik.Entities;
+using Syratec.Entities;
 using TAIGO.ECore;
 using TAIGO.ECore.Entities;
-using TAIGO.ECore.Exceptions;
 using TAIGO.ECore.Services;
 using TAIGO.ECore.Utilities;
 

@@ -4,7 +4,6 @@ using Microsoft.JSInterop;
 
 namespace BellaVik.Components.Pages;
 
-[Route("/umf")]
 public partial class UMF : ComponentBase
 {
     [Inject] NavigationManager NavManager { get; set; }
