@@ -37,4 +37,17 @@ public class StartTests : AppTest
         Assert.Contains("id=\"button\"", await login.Content.ReadAsStringAsync());
         Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/umf?header=x")).StatusCode);
     }
+
+    [Fact]
+    public async Task Skin_controller_returns_the_signed_in_players_skin_and_no_cape()
+    {
+        await SignIn("steve", "steve-pass");
+        var client = Client();
+
+        var skin = await client.GetAsync("/api/my/skin");
+        Assert.Equal("image/png", skin.Content.Headers.ContentType?.MediaType);
+        Assert.Equal(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "data", "skins", "Steve.png")),
+            await skin.Content.ReadAsByteArrayAsync());
+        Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("/api/my/cape")).StatusCode);
+    }
 }
