@@ -95,7 +95,8 @@ public class Program
             int order = Interlocked.Increment(ref orders);
             app.Logger.LogInformation("Order {Order}: {Owner} buys product {Product} on {Server}/{SubServer}, unpaid",
                 order, owner, buy.product_id, buy.server_id, buy.sub_server_id);
-            return Results.Text($"{request.Scheme}://{request.Host}/pay/{order}");
+            return Results.Text($"{request.Scheme}://{request.Host}/pay/{order}?product_id={buy.product_id}"
+                + $"&server_id={Uri.EscapeDataString(buy.server_id!)}&sub_server_id={Uri.EscapeDataString(buy.sub_server_id!)}");
         });
 
         IResult Image(HttpRequest request, string folder)

@@ -186,9 +186,9 @@ public class Shop : ComponentBase
 
             builder.OpenElement(58, "select");
             builder.AddAttribute(59, "class", "input-server");
-            // Changing the server replaces the sub-server list and the selected server, but
-            // selectedSubserver keeps its previous value until the sub-server select changes.
-            builder.AddAttribute(60, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, (ChangeEventArgs e) => { var selected = filtered.First(s => s.id == e.Value.ToString()); subservers = selected.servers; selectedServer = selected; }));
+            // Changing the server replaces the sub-server list and the selected server, and
+            // preselects that server's first sub-server, the option its select shows first.
+            builder.AddAttribute(60, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, (ChangeEventArgs e) => { var selected = filtered.First(s => s.id == e.Value.ToString()); subservers = selected.servers; selectedServer = selected; selectedSubserver = subservers.First(); }));
             foreach (var server in filtered)
             {
                 builder.OpenElement(61, "option");
