@@ -88,11 +88,11 @@ public class SettingsTests : AppTest
         var settings = Render<Settings>();
         Assert.Single(settings.FindComponents<SettingsMineCraftComponent>());
 
-        settings.FindAll(".tab")[1].Click();
+        await settings.FindAll(".tab")[1].ClickAsync(new());
         Assert.Single(settings.FindComponents<SettingsModsComponent>());
         Assert.Empty(settings.FindComponents<SettingsMineCraftComponent>());
 
-        settings.FindAll(".tab")[0].Click();
+        await settings.FindAll(".tab")[0].ClickAsync(new());
         Assert.Single(settings.FindComponents<SettingsMineCraftComponent>());
 
         await settings.Find("button.settings").ClickAsync(new());
