@@ -40,12 +40,23 @@ public class ShopTests : AppTest
     }
 
     [Fact]
-    public void Shop_shows_a_loading_error_when_the_server_does_not_answer_200()
+    public void Shop_says_so_when_the_products_cannot_be_loaded_or_there_are_none()
     {
+        string products = Path.Combine(AppContext.BaseDirectory, "data", "products.json");
+        string kept = File.ReadAllText(products);
+        try
+        {
+            File.WriteAllText(products, "[]");
+            var empty = Render<Shop>();
+            empty.WaitForAssertion(() => Assert.Contains("Produtos ainda não adicionados", empty.Find(".news-title-error").TextContent));
+        }
+        finally
+        {
+            File.WriteAllText(products, kept);
+        }
+
         Core.domain = Fixture.Domain + "missing/";
-
         var shop = Render<Shop>();
-
         shop.WaitForAssertion(() => Assert.Contains("Loading error", shop.Find(".news-title-error").TextContent));
     }
 
