@@ -3,7 +3,6 @@
 // streams and skins that it serves from the JSON and PNG files in data/.
 using System.Collections.Concurrent;
 using System.Security.Cryptography;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 
 namespace AccountServer;
