@@ -18,7 +18,7 @@ public class HomeTests : AppTest
         var home = Render<Home>();
 
         home.WaitForAssertion(() => Assert.Equal(2, home.FindAll(".news-element").Count));
-        Assert.Equal(new DateTime(2026, 12, 10, 20, 15, 0, DateTimeKind.Utc).ToLocalTime().ToString("dd.MM.yyyy hh:mm"),
+        Assert.Equal(new DateTime(2026, 12, 10, 20, 15, 0, DateTimeKind.Utc).ToLocalTime().ToString("dd.MM.yyyy HH:mm"),
             home.Find(".date-text").TextContent);
         Assert.Equal("Admin", home.Find(".owner").TextContent);
     }

@@ -37,6 +37,11 @@ public class ShopTests : AppTest
 
         shop.Find(".pay-menu .smoke").Click();
         Assert.Empty(shop.FindAll(".pay-menu"));
+
+        Core.domain = Fixture.Domain + "missing/";
+        await shop.Find(".product button").ClickAsync(new());
+        Assert.Empty(shop.FindAll(".pay-menu"));
+        Assert.False(Renderer.UnhandledException.IsCompleted);
     }
 
     [Fact]

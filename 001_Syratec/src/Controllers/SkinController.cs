@@ -25,11 +25,11 @@ public class SkinController : Controller
     [HttpGet("skin")]
     public async Task<IActionResult> GetSkin()
     {
-        HttpClient httpClient = new();
+        using HttpClient httpClient = new();
         httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Core.user.bearer);
         httpClient.Timeout = TimeSpan.FromSeconds(200);
 
-        HttpResponseMessage response = await httpClient.GetAsync(Core.domain + "api/services/yggdrasil/skin/my");
+        using HttpResponseMessage response = await httpClient.GetAsync(Core.domain + "api/services/yggdrasil/skin/my");
         // Any status other than 200, including redirects and server errors, is reported to the
         // caller as 404.
         if (response.StatusCode != HttpStatusCode.OK)
@@ -47,11 +47,11 @@ public class SkinController : Controller
     [HttpGet("cape")]
     public async Task<IActionResult> GetCape()
     {
-        HttpClient httpClient = new();
+        using HttpClient httpClient = new();
         httpClient.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Core.user.bearer);
         httpClient.Timeout = TimeSpan.FromSeconds(200);
 
-        HttpResponseMessage response = await httpClient.GetAsync(Core.domain + "api/services/yggdrasil/cape/my");
+        using HttpResponseMessage response = await httpClient.GetAsync(Core.domain + "api/services/yggdrasil/cape/my");
         if (response.StatusCode != HttpStatusCode.OK)
         {
             return NotFound();

@@ -42,7 +42,7 @@ public partial class NewsComponent : ComponentBase
                         builder.AddAttribute(0xA, "class", "date");
                         builder.OpenElement(0xB, "span");
                         builder.AddAttribute(0xC, "class", "date-text");
-                        builder.AddContent(0xD, item.published.ToLocalTime().ToString("dd.MM.yyyy hh:mm"));
+                        builder.AddContent(0xD, item.published.ToLocalTime().ToString("dd.MM.yyyy HH:mm"));
                         builder.CloseElement();
                         builder.CloseElement();
                         builder.AddMarkupContent(0xE, "\r\n                            ");

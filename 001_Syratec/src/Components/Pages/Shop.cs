@@ -109,13 +109,14 @@ public class Shop : ComponentBase
     }
 
     /// <summary>
-    /// Builds the payment overlay for one product. It returns without showing anything when no
-    /// server is returned, none matches the product, or the first matching server has no
-    /// sub-servers.
+    /// Builds the payment overlay for one product. It returns without showing anything when the
+    /// servers request fails, no server is returned, none matches the product, or the first
+    /// matching server has no sub-servers.
     /// </summary>
     private async Task OnPayClick(Product product)
     {
         Response r = await ServerV2.GetWithAuth("api/servers");
+        if (r.StatusCode != HttpStatusCode.OK) return;
         List<ClientServer> servers = r.Content.toObject<List<ClientServer>>();
         if (!servers.Any()) return;
 
@@ -163,10 +164,12 @@ public class Shop : ComponentBase
             builder.CloseElement();
 
             // The sub-server picker is only shown when there is a choice; with one sub-server it
-            // stays preselected.
+            // stays preselected. Keyed by the selected server, so a server change renders a new
+            // picker that shows the first sub-server, the one then selected.
             if (subservers.Count() > 1)
             {
                 builder.OpenElement(51, "select");
+                builder.SetKey(selectedServer);
                 builder.AddAttribute(52, "class", "input-subserver");
                 // First throws if the posted value matches no sub-server id; option values come
                 // from the same list, so a valid choice always matches.
