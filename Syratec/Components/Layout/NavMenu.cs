@@ -15,7 +15,7 @@ namespace Syratec.Components.Layout;
 /// <summary>
 /// Menu with page buttons, social links and the signed-in player's name and head skin.
 /// </summary>
-[NavMenu.__PrivateComponentRenderModeAttribute]
+[NavMenu.InteractiveServerModeAttribute]
 public class NavMenu : ComponentBase
 {
     private const string ScopeId = "b-7vw30t7ffo";
@@ -169,7 +169,7 @@ public class NavMenu : ComponentBase
     [Inject]
     IJSRuntime JSRuntime { get; set; }
 
-    private sealed class __PrivateComponentRenderModeAttribute : RenderModeAttribute
+    private sealed class InteractiveServerModeAttribute : RenderModeAttribute
     {
         /// <summary>
         /// Prerendering is off, so the menu is only built once the interactive circuit exists and

@@ -31,20 +31,20 @@ public class Shop : ComponentBase
         builder.AddMarkupContent(8, "<span class=\"btn-ring btn-process\"></span>");
     };
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
     {
-        __builder.AddMarkupContent(0, "<link rel=\"stylesheet\" href=\"css/shop.css\">\n<script src=\"https://cdnjs.cloudflare.com/ajax/libs/jquery/3.7.1/jquery.min.js\"></script>\n<script src=\"js/auth.js\"></script>\n\n");
-        __builder.OpenElement(1, "selection");
-        __builder.AddAttribute(2, "class", "shop");
-        __builder.OpenElement(3, "div");
-        __builder.AddAttribute(4, "class", "view");
-        __builder.AddContent(5, view);
-        __builder.CloseElement();
-        __builder.CloseElement();
-        __builder.AddMarkupContent(6, "\n\n");
+        builder.AddMarkupContent(0, "<link rel=\"stylesheet\" href=\"css/shop.css\">\n<script src=\"https://cdnjs.cloudflare.com/ajax/libs/jquery/3.7.1/jquery.min.js\"></script>\n<script src=\"js/auth.js\"></script>\n\n");
+        builder.OpenElement(1, "selection");
+        builder.AddAttribute(2, "class", "shop");
+        builder.OpenElement(3, "div");
+        builder.AddAttribute(4, "class", "view");
+        builder.AddContent(5, view);
+        builder.CloseElement();
+        builder.CloseElement();
+        builder.AddMarkupContent(6, "\n\n");
         // PayMenu is null until a product is clicked; adding a null fragment renders nothing, so
         // the overlay only appears once OnPayClick sets it.
-        __builder.AddContent(7, PayMenu);
+        builder.AddContent(7, PayMenu);
     }
 
     private RenderFragment PayMenu { get; set; }

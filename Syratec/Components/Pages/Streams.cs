@@ -29,17 +29,17 @@ public class Streams : ComponentBase
         builder.AddMarkupContent(6, "<span class=\"btn-ring btn-process\"></span>");
     };
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
     {
-        __builder.AddMarkupContent(0, "<link rel=\"stylesheet\" href=\"css/streams.css\">\n\n");
-        __builder.OpenElement(1, "selection");
-        __builder.AddAttribute(2, "class", "streams");
-        __builder.OpenElement(3, "div");
-        __builder.AddAttribute(4, "class", "view");
+        builder.AddMarkupContent(0, "<link rel=\"stylesheet\" href=\"css/streams.css\">\n\n");
+        builder.OpenElement(1, "selection");
+        builder.AddAttribute(2, "class", "streams");
+        builder.OpenElement(3, "div");
+        builder.AddAttribute(4, "class", "view");
         // Adds whichever fragment StreamsView holds when the render runs.
-        __builder.AddContent(5, StreamsView);
-        __builder.CloseElement();
-        __builder.CloseElement();
+        builder.AddContent(5, StreamsView);
+        builder.CloseElement();
+        builder.CloseElement();
     }
 
     protected override async Task OnInitializedAsync()

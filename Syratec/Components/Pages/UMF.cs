@@ -26,36 +26,36 @@ public class UMF : ComponentBase
     private string description { get; set; }
     private bool loadingAnim { get; set; }
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
     {
-        __builder.AddMarkupContent(0, "<link rel=\"stylesheet\" href=\"css/minecraft.css\">\n");
-        __builder.OpenElement(1, "div");
-        __builder.AddAttribute(2, "class", "app");
-        __builder.OpenElement(3, "div");
-        __builder.AddAttribute(4, "class", "loading");
-        __builder.OpenElement(5, "div");
-        __builder.AddAttribute(6, "class", "overlap-group-wrapper");
-        __builder.OpenElement(7, "div");
-        __builder.AddAttribute(8, "class", "overlap-group");
-        __builder.AddMarkupContent(9, "<img class=\"logowh\" src=\"images/logo-3.png\">\n                ");
-        __builder.OpenElement(10, "div");
-        __builder.AddAttribute(11, "class", "header");
-        __builder.AddContent(12, header);
-        __builder.CloseElement();
-        __builder.AddMarkupContent(13, "\n                ");
-        __builder.OpenElement(14, "div");
-        __builder.AddAttribute(15, "class", "description");
-        __builder.AddContent(16, description);
-        __builder.CloseElement();
+        builder.AddMarkupContent(0, "<link rel=\"stylesheet\" href=\"css/minecraft.css\">\n");
+        builder.OpenElement(1, "div");
+        builder.AddAttribute(2, "class", "app");
+        builder.OpenElement(3, "div");
+        builder.AddAttribute(4, "class", "loading");
+        builder.OpenElement(5, "div");
+        builder.AddAttribute(6, "class", "overlap-group-wrapper");
+        builder.OpenElement(7, "div");
+        builder.AddAttribute(8, "class", "overlap-group");
+        builder.AddMarkupContent(9, "<img class=\"logowh\" src=\"images/logo-3.png\">\n                ");
+        builder.OpenElement(10, "div");
+        builder.AddAttribute(11, "class", "header");
+        builder.AddContent(12, header);
+        builder.CloseElement();
+        builder.AddMarkupContent(13, "\n                ");
+        builder.OpenElement(14, "div");
+        builder.AddAttribute(15, "class", "description");
+        builder.AddContent(16, description);
+        builder.CloseElement();
         // The spinner is only drawn when the loadingAnim query value parses as true.
         if (loadingAnim)
         {
-            __builder.AddMarkupContent(17, "<span class=\"btn-ring btn-process\"></span>");
+            builder.AddMarkupContent(17, "<span class=\"btn-ring btn-process\"></span>");
         }
-        __builder.CloseElement();
-        __builder.CloseElement();
-        __builder.CloseElement();
-        __builder.CloseElement();
+        builder.CloseElement();
+        builder.CloseElement();
+        builder.CloseElement();
+        builder.CloseElement();
     }
 
     protected override void OnInitialized()

@@ -21,7 +21,7 @@ namespace Syratec.Components.Pages.Authorization;
 /// </summary>
 [Layout(typeof(Layout.EmptyLayout))]
 [Route("/login")]
-[Login.__PrivateComponentRenderModeAttribute]
+[Login.InteractiveServerModeAttribute]
 public class Login : ComponentBase
 {
     /// <summary>
@@ -264,7 +264,7 @@ public class Login : ComponentBase
     IJSRuntime JSRuntime { get; set; }
 
 
-    private sealed class __PrivateComponentRenderModeAttribute : RenderModeAttribute
+    private sealed class InteractiveServerModeAttribute : RenderModeAttribute
     {
         /// <summary>
         /// This page runs interactively on the server with the default prerendering.
