@@ -36,26 +36,26 @@ public partial class NewsComponent : ComponentBase
                     {
                         // Sequence numbers are fixed per element so Blazor can diff repeated
                         // items. They must stay unique within this fragment.
-                        builder.OpenElement(0x7, "div");
-                        builder.AddAttribute(0x8, "class", "news-element");
-                        builder.OpenElement(0x9, "div");
-                        builder.AddAttribute(0xA, "class", "date");
-                        builder.OpenElement(0xB, "span");
-                        builder.AddAttribute(0xC, "class", "date-text");
-                        builder.AddContent(0xD, item.published.ToLocalTime().ToString("dd.MM.yyyy HH:mm"));
+                        builder.OpenElement(7, "div");
+                        builder.AddAttribute(8, "class", "news-element");
+                        builder.OpenElement(9, "div");
+                        builder.AddAttribute(10, "class", "date");
+                        builder.OpenElement(11, "span");
+                        builder.AddAttribute(12, "class", "date-text");
+                        builder.AddContent(13, item.published.ToLocalTime().ToString("dd.MM.yyyy HH:mm"));
                         builder.CloseElement();
                         builder.CloseElement();
-                        builder.AddMarkupContent(0xE, "\r\n                            ");
-                        builder.OpenElement(0xF, "div");
-                        builder.AddAttribute(0x10, "class", "owner");
-                        builder.AddContent(0x11, item.author);
+                        builder.AddMarkupContent(14, "\r\n                            ");
+                        builder.OpenElement(15, "div");
+                        builder.AddAttribute(16, "class", "owner");
+                        builder.AddContent(17, item.author);
                         builder.CloseElement();
-                        builder.AddMarkupContent(0x12, "\r\n                            ");
-                        builder.OpenElement(0x13, "p");
-                        builder.AddAttribute(0x14, "class", "description");
-                        builder.AddContent(0x15, item.description);
+                        builder.AddMarkupContent(18, "\r\n                            ");
+                        builder.OpenElement(19, "p");
+                        builder.AddAttribute(20, "class", "description");
+                        builder.AddContent(21, item.description);
                         builder.CloseElement();
-                        builder.AddMarkupContent(0x16, "\r\n                            <div class=\"line\"></div>");
+                        builder.AddMarkupContent(22, "\r\n                            <div class=\"line\"></div>");
                         builder.CloseElement();
                     }
                 }
