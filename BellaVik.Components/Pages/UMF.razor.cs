@@ -21,18 +21,18 @@ public partial class UMF : ComponentBase
     {
         var baseUri = NavManager.ToAbsoluteUri(NavManager.Uri);
 
-        if (QueryHelpers.ParseQuery(baseUri.Query).TryGetValue("header", out var hello))
+        if (QueryHelpers.ParseQuery(baseUri.Query).TryGetValue("header", out var headerValue))
         {
-            header = hello;
+            header = headerValue;
         }
-        if (QueryHelpers.ParseQuery(baseUri.Query).TryGetValue("description", out var error))
+        if (QueryHelpers.ParseQuery(baseUri.Query).TryGetValue("description", out var descriptionValue))
         {
-            description = error;
+            description = descriptionValue;
         }
-        if (QueryHelpers.ParseQuery(baseUri.Query).TryGetValue("loadingAnim", out var _loadingAnim))
+        if (QueryHelpers.ParseQuery(baseUri.Query).TryGetValue("loadingAnim", out var loadingAnimValue))
         {
             // A value that bool.TryParse rejects, such as "yes" or "1", turns the animation off.
-            loadingAnim = bool.TryParse(_loadingAnim, out var parsedLoadingAnim) ? parsedLoadingAnim : false;
+            loadingAnim = bool.TryParse(loadingAnimValue, out var parsedLoadingAnim) ? parsedLoadingAnim : false;
         }
     }
 }

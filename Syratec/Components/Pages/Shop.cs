@@ -242,11 +242,11 @@ public class Shop : ComponentBase
         public R server_id;
         public K sub_server_id;
 
-        public BuyRequest(T p, R s, K s2)
+        public BuyRequest(T productId, R serverId, K subServerId)
         {
-            product_id = p;
-            server_id = s;
-            sub_server_id = s2;
+            product_id = productId;
+            server_id = serverId;
+            sub_server_id = subServerId;
         }
     }
 

@@ -63,21 +63,21 @@ public class UMF : ComponentBase
         // Each value is read separately; a missing key leaves its field at the default, so null
         // text or no spinner.
         Uri uri = NavManager.ToAbsoluteUri(NavManager.Uri);
-        if (QueryHelpers.ParseQuery(uri.Query).TryGetValue("header", out StringValues x))
+        if (QueryHelpers.ParseQuery(uri.Query).TryGetValue("header", out StringValues headerValue))
         {
             // A repeated key is joined into one comma-separated string by the StringValues
             // conversion.
-            header = x;
+            header = headerValue;
         }
-        if (QueryHelpers.ParseQuery(uri.Query).TryGetValue("description", out StringValues z))
+        if (QueryHelpers.ParseQuery(uri.Query).TryGetValue("description", out StringValues descriptionValue))
         {
-            description = z;
+            description = descriptionValue;
         }
-        if (QueryHelpers.ParseQuery(uri.Query).TryGetValue("loadingAnim", out StringValues k))
+        if (QueryHelpers.ParseQuery(uri.Query).TryGetValue("loadingAnim", out StringValues loadingAnimValue))
         {
             // bool.Parse accepts only "true" or "false" (any case); any other value throws during
             // initialization.
-            loadingAnim = bool.Parse(k);
+            loadingAnim = bool.Parse(loadingAnimValue);
         }
     }
 
